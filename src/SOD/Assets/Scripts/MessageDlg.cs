@@ -1,0 +1,9 @@
+using IceEngine.Patterns;
+
+public class MessageDlg : ConfirmDlg 
+{
+    protected override void OnConfirm()
+    {
+		Hide();
+	}
+}
