@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class NpcCar : Car
+{
+    public static void GenerateNpcCars() { }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SelectCarDlg : BaseUI
+{
+	public int ShortGold;
+}
