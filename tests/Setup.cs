@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -8,8 +9,39 @@ namespace SOD.Tests
     {
         public static void Boot()
         {
-            UnityEngine.Engine.Boot(Directory.CreateTempSubdirectory("sod").FullName);
-            UnityEngine.PlayerPrefs.DeleteAll();
+            Engine.Boot(Directory.CreateTempSubdirectory("sod").FullName);
+            PlayerPrefs.DeleteAll();
+        }
+
+        // a fresh start in a scene, after `prepare` has set the saved progress
+        public static void Load(string scene, System.Action prepare = null)
+        {
+            Boot();
+            LocalDB.Init();
+            if (prepare != null)
+            {
+                prepare();
+            }
+            Scenes.Register();
+            Engine.LoadScene(scene);
+            Engine.Frames(2);
+        }
+
+        public static bool Click(string path)
+        {
+            bool hit = UICamera.Click(Engine.Find(path));
+            Engine.Frame();
+            return hit;
+        }
+
+        public static bool Shown(string path)
+        {
+            return Engine.Find(path).activeInHierarchy;
+        }
+
+        public static string Text(string path)
+        {
+            return Engine.Find(path).GetComponent<UILabel>().text;
         }
     }
 }

@@ -6,6 +6,7 @@ public class GameScene : MonoBehaviour
     public static GameScene Instance;
     public List<Item> list_items = new List<Item>();
 
+    void Awake() { Instance = this; }
     public void UpdateItems() { }
     public void GenerateAllItems() { }
     public void UpdateGround() { }

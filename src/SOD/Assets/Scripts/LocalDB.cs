@@ -10,6 +10,7 @@ public class RankInfo
 public class LocalDB
 {
 	public const int ACHIEVEMENT_NUM = 20;
+	public const int RANK_NUM = 20;
 
 	public static void Init()
 	{
@@ -36,6 +37,9 @@ public class LocalDB
 	public static int destroyMotoNum { get { return PlayerPrefs.GetInt("destroyMotoNum"); } set { PlayerPrefs.SetInt("destroyMotoNum", value); } }
 	public static int destroyPoliceCarNum { get { return PlayerPrefs.GetInt("destroyPoliceCarNum"); } set { PlayerPrefs.SetInt("destroyPoliceCarNum", value); } }
 	public static float runDistance { get { return PlayerPrefs.GetFloat("runDistance"); } set { PlayerPrefs.SetFloat("runDistance", value); } }
+	public static bool soundOff { get { return PlayerPrefs.GetInt("soundOff") == 1; } set { PlayerPrefs.SetInt("soundOff", value ? 1 : 0); } }
+	public static float musicVolume { get { return PlayerPrefs.GetFloat("musicVolume", 1); } set { PlayerPrefs.SetFloat("musicVolume", value); } }
+	public static float soundVolume { get { return PlayerPrefs.GetFloat("soundVolume", 1); } set { PlayerPrefs.SetFloat("soundVolume", value); } }
 	public static float runTime { get { return PlayerPrefs.GetFloat("runTime"); } set { PlayerPrefs.SetFloat("runTime", value); } }
 
 	// achievements reached whose reward is not taken yet
@@ -66,6 +70,14 @@ public class LocalDB
 		{
 			PlayerPrefs.SetString("rankList", string.Join(",", value.Select(r => r.score.ToString()).ToArray()));
 		}
+	}
+
+	// a run's score enters the rank list, best first, as many as it keeps
+	public static void addScore(int score)
+	{
+		List<RankInfo> list = rankList;
+		list.Add(new RankInfo { score = score });
+		rankList = list.OrderByDescending(r => r.score).Take(RANK_NUM).ToList();
 	}
 
 	public static bool isCarPurchased(int car)

@@ -6,5 +6,6 @@ namespace IceEngine.Interfaces
         object ViewComponent { get; }
         string[] ListNotificationInterests();
         void HandleNotification(INotification notification);
+        void OnRegister();
     }
 }

@@ -17,6 +17,7 @@ namespace IceEngine.Patterns
         public void RegisterMediator(IMediator mediator)
         {
             mediators[mediator.MediatorName] = mediator;
+            mediator.OnRegister();
         }
 
         public void SendNotification(string notificationName, object body = null)

@@ -15,5 +15,9 @@ namespace IceEngine.Patterns
 
         public abstract string[] ListNotificationInterests();
         public abstract void HandleNotification(INotification notification);
+
+        public virtual void OnRegister()
+        {
+        }
     }
 }
