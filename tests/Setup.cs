@@ -34,6 +34,23 @@ namespace SOD.Tests
             return hit;
         }
 
+        // what the game and the stand-ins print while `run` runs
+        public static string Output(System.Action run)
+        {
+            StringWriter output = new StringWriter();
+            TextWriter console = System.Console.Out;
+            System.Console.SetOut(output);
+            try
+            {
+                run();
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
         public static bool Shown(string path)
         {
             return Engine.Find(path).activeInHierarchy;

@@ -88,10 +88,33 @@ public static partial class Scenes
             Button(menu.transform, name, menu.gameObject);
         }
         Label(Obj(menu.transform.Find("achievement"), "sign").transform, "Number", "0");
-        Label(Obj(Dialog<SelectCarDlg>(root, "SelectCarDlg").transform, "Title").transform, "coinNum", "0");
+        Transform select = Dialog<SelectCarDlg>(root, "SelectCarDlg", false, "prev", "next", "buy", "upgrade", "start", "back").transform;
+        Label(Obj(select, "Title").transform, "coinNum", "0");
+        foreach (string name in new[] { "moto", "ranks", "price" })
+        {
+            Label(select, name);
+        }
         Dialog<HelpDlg>(root, "HelpDlg", false, "backBtn", "rate");
+        Label(Dialog<RankDlg>(root, "RankDlg", false, "backBtn").transform, "list");
+        OptionDlg option = Dialog<OptionDlg>(root, "OptionDlg", false, "backBtn");
+        Label(option.transform, "content");
+        foreach (string name in new[] { "sound", "music+", "music-", "volume+", "volume-", "steering", "sensor+", "sensor-" })
+        {
+            Button(option.transform, name, option.gameObject, "OnOption");
+        }
+        AchievementDlg achievement = Dialog<AchievementDlg>(root, "AchievementDlg", false, "backBtn");
+        for (int i = 0; i < LocalDB.ACHIEVEMENT_NUM; i++)
+        {
+            if (Global.ACHIEVEMENT_NAME[i] != null)
+            {
+                Button(Label(achievement.transform, i.ToString()).transform.parent, i.ToString(), achievement.gameObject, "OnAchievement");
+            }
+        }
         Dialogs(root);
         Label(Dialog<NotEnoughGoldDlg>(root, "NotEnoughGoldDlg", false, "confirmBtn", "cancelBtn").transform, "shortGold");
         Label(Dialog<MessageDlg>(root, "MessageDlg", false, "confirmBtn").transform, "content");
+        Label(Dialog<ReinforceDlg>(root, "ReinforceDlg", false, "confirmBtn", "cancelBtn").transform, "content");
+        Label(Dialog<ExitDlg>(root, "ExitDlg", false, "confirmBtn", "cancelBtn").transform, "content", "Quit SOD?");
+        Label(Dialog<RateDlg>(root, "RateDlg", false, "confirmBtn", "cancelBtn").transform, "content", "Rate SOD in the store?");
     }
 }

@@ -48,4 +48,16 @@ public class Global
 	public const int CAR_BASE_NITROGENTIME_CAP = 3;
 	public const int CAR_BASE_SCORE_CAP = 100;
 	public const int CAR_BASE_COIN_CAP = 10;
+
+	public static readonly int[] CAR_PRICE = new int[] { 0, 3000, 8000, 20000 };
+	public const int MAX_REINFORCED_RANK = 5;
+	public const int REINFORCE_PRICE_PER_RANK = 500;
+
+	public const string STORE_URL = "market://details?id=com.mypanda.sod";
+
+	// what Game.UpdateScore checks for each achievement, and its reward in gold
+	public static readonly string[] ACHIEVEMENT_NAME = new string[] { "Knock out a moto", "Knock out the police", "Ride 100 km", "Ride 500 km",
+		"Ride 1000 km", "5 km in a run", "20 km in a run", "50 km in a run", "Race 30 minutes", "Race an hour", "Knock out 200 motos",
+		"Knock out 1000 motos", "Knock out 5000 motos", null, null, null, null, null, "Earn 100000 gold", "Earn 1000000 gold" };
+	public static readonly int[] ACHIEVEMENT_REWARD = new int[] { 100, 300, 200, 500, 1000, 100, 300, 800, 300, 600, 500, 1000, 3000, 0, 0, 0, 0, 0, 1000, 5000 };
 }

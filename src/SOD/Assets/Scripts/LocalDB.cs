@@ -90,7 +90,10 @@ public class LocalDB
 		PlayerPrefs.SetInt("carPurchased" + car, 1);
 	}
 
-	public static int getReinforcedNitrogenRank(int car) { return PlayerPrefs.GetInt("nitrogenRank" + car); }
-	public static int getReinforcedScoreRank(int car) { return PlayerPrefs.GetInt("scoreRank" + car); }
-	public static int getReinforcedCoinRank(int car) { return PlayerPrefs.GetInt("coinRank" + car); }
+	// an upgrade raises the moto's nitrogen, score and coin ranks together
+	public static int getReinforcedRank(int car) { return PlayerPrefs.GetInt("reinforced" + car); }
+	public static void setReinforcedRank(int car, int rank) { PlayerPrefs.SetInt("reinforced" + car, rank); }
+	public static int getReinforcedNitrogenRank(int car) { return getReinforcedRank(car); }
+	public static int getReinforcedScoreRank(int car) { return getReinforcedRank(car); }
+	public static int getReinforcedCoinRank(int car) { return getReinforcedRank(car); }
 }

@@ -29,6 +29,11 @@ public class MainMenu : BaseUI
         IvyFacade.Instance.Init();
     }
 
+    void OnDestroy()
+    {
+        FacadeListener.GetFreeGoldSuccessEvent -= GetFreeGold;
+    }
+
     void Start()
     {
         LocalDB.Init();
@@ -106,6 +111,7 @@ public class MainMenu : BaseUI
 	
     public void ShowBanner()
     {
+        IvyFacade.Instance.ShowAd(AD_MODE.MODE_BANNER, AD_POS.POS_BANNER_MIDDLE_BOTTOM);
     }
 
     public void CallBack()

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class RateDlg : ConfirmDlg
+{
+	protected override void OnConfirm()
+	{
+		Application.OpenURL(Global.STORE_URL);
+		Hide();
+	}
+}
