@@ -19,6 +19,7 @@ public static class Go
     {
         if (runner == null)
         {
+            tweens.Clear();
             GameObject go = new GameObject("GoKit");
             Object.DontDestroyOnLoad(go);
             runner = go.AddComponent<GoKitRunner>();

@@ -25,9 +25,10 @@ public class UICamera : MonoBehaviour
         return Hit(go) && Send(go, "OnClick", null);
     }
 
+    // the release reaches the pressed object even when it is gone from the screen
     public static bool Press(GameObject go, bool pressed)
     {
-        return Hit(go) && Send(go, "OnPress", pressed);
+        return (Hit(go) || !pressed) && Send(go, "OnPress", pressed);
     }
 
     // a tap reaches only a shown object whose collider takes taps, as NGUI's raycast does

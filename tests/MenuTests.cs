@@ -111,6 +111,7 @@ namespace SOD.Tests
             Facade.Instance.SendNotification(Notifications.PLAY_BGMUSIC);
             Engine.LoadScene("Game");
             Engine.Frames(2);
+            LocalDB.musicVolume = 0.5f;
             Facade.Instance.SendNotification(Notifications.CHANGE_MUSICVOLUME, 0.5f);
             string output = Output(() => Facade.Instance.SendNotification(Notifications.PLAY_SOUND, "click"));
 

@@ -27,6 +27,25 @@ namespace SOD.Tests
             Engine.Frames(2);
         }
 
+        // the Game scene after the first touch, with the moto running
+        public static void StartRace(System.Action prepare = null)
+        {
+            Load("Game", prepare);
+            Game.moveSpeed = Global.START_CAR_SPEED;
+            Touch();
+            for (int i = 0; i < 200 && Game.Instance.state != Game.ST_RUN; i++)
+            {
+                Engine.Frame();
+            }
+        }
+
+        public static void Touch()
+        {
+            Input.Touch(true);
+            Engine.Frame();
+            Input.Touch(false);
+        }
+
         public static bool Click(string path)
         {
             bool hit = UICamera.Click(Engine.Find(path));

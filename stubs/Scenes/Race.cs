@@ -60,7 +60,8 @@ public static partial class Scenes
         }
         Dialogs(root);
         Label(Dialog<BasePopupUI>(root, "TouchToGo").transform, "content", "Touch to go");
-        Dialog<PauseDlg>(root, "PauseDlg", false, "resumeBtn", "restartBtn", "menuBtn");
+        Dialog<PauseDlg>(root, "PauseDlg", false, "resumeBtn", "restartBtn", "menuBtn", "optionBtn");
+        Options(root);
         Transform over = Dialog<GameOverDlg>(root, "GameOverDlg", false, "restartBtn", "menuBtn").transform;
         foreach (string name in new[] { "score", "distance", "coins", "best" })
         {

@@ -79,6 +79,16 @@ public static partial class Scenes
         Label(Dialog<Loading>(root, "Loading").transform, "Num", "0");
     }
 
+    static void Options(Transform root)
+    {
+        OptionDlg option = Dialog<OptionDlg>(root, "OptionDlg", false, "backBtn");
+        Label(option.transform, "content");
+        foreach (string name in new[] { "sound", "music+", "music-", "volume+", "volume-", "steering", "sensor+", "sensor-" })
+        {
+            Button(option.transform, name, option.gameObject, "OnOption");
+        }
+    }
+
     static void Menu()
     {
         Transform root = UIRoot();
@@ -96,12 +106,7 @@ public static partial class Scenes
         }
         Dialog<HelpDlg>(root, "HelpDlg", false, "backBtn", "rate");
         Label(Dialog<RankDlg>(root, "RankDlg", false, "backBtn").transform, "list");
-        OptionDlg option = Dialog<OptionDlg>(root, "OptionDlg", false, "backBtn");
-        Label(option.transform, "content");
-        foreach (string name in new[] { "sound", "music+", "music-", "volume+", "volume-", "steering", "sensor+", "sensor-" })
-        {
-            Button(option.transform, name, option.gameObject, "OnOption");
-        }
+        Options(root);
         AchievementDlg achievement = Dialog<AchievementDlg>(root, "AchievementDlg", false, "backBtn");
         for (int i = 0; i < LocalDB.ACHIEVEMENT_NUM; i++)
         {

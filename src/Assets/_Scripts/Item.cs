@@ -1,8 +1,35 @@
 using UnityEngine;
+using IceEngine.Utils;
 
 public class Item : MonoBehaviour
 {
-    public int Type { get; set; }
-    public bool HitTest(Bounds bounds) { return false; }
-    public void Dispose() { }
+    int type = -1;
+
+    // a laid item keeps its kind: a new type lays an item of that type in its place
+    public int Type
+    {
+        get { return type; }
+        set
+        {
+            if (type < 0)
+            {
+                type = value;
+            }
+            else
+            {
+                GameScene.Instance.Lay(value, transform.position);
+            }
+        }
+    }
+
+    public bool HitTest(Bounds bounds)
+    {
+        return collider.enabled && collider.bounds.Intersects(bounds);
+    }
+
+    public void Dispose()
+    {
+        Destroy(GetComponent<Rigidbody>());
+        SafeObjPool<GameObject>.Despawn(gameObject);
+    }
 }

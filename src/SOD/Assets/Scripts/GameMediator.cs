@@ -18,7 +18,7 @@ public class GameMediator : SceneMediator
 	{
 		return base.ListNotificationInterests().Concat(new string[] { Notifications.SHOW_TOUCHTOGO, Notifications.HIDE_TOUCHTOGO,
 			Notifications.SHOW_COUNTDOWN, Notifications.START_GAME, Notifications.PAUSE_GAME, Notifications.RESUME_GAME,
-			Notifications.RESTART_GAME, Notifications.GAME_OVER, Notifications.CHANGE_SOUNDVOLUME }).ToArray();
+			Notifications.RESTART_GAME, Notifications.GAME_OVER, Notifications.SHOW_OPTION, Notifications.CHANGE_SOUNDVOLUME }).ToArray();
 	}
 
 	public override void HandleNotification(INotification notification)
@@ -54,6 +54,9 @@ public class GameMediator : SceneMediator
 			break;
 		case Notifications.GAME_OVER:
 			Get<GameOverDlg>().Show();
+			break;
+		case Notifications.SHOW_OPTION:
+			Get<OptionDlg>().Show();
 			break;
 		case Notifications.CHANGE_SOUNDVOLUME:
 			game.ChangeSoundVolume();

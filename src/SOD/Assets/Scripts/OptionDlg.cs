@@ -16,15 +16,18 @@ public class OptionDlg : HelpDlg
 		switch (button.name)
 		{
 		case "sound":
-			facade.SendNotification(Notifications.SOUND_OFF, !LocalDB.soundOff);
+			LocalDB.soundOff = !LocalDB.soundOff;
+			facade.SendNotification(Notifications.SOUND_OFF, LocalDB.soundOff);
 			break;
 		case "music+":
 		case "music-":
-			facade.SendNotification(Notifications.CHANGE_MUSICVOLUME, Step(LocalDB.musicVolume, button.name, 0.1f, 0, 1));
+			LocalDB.musicVolume = Step(LocalDB.musicVolume, button.name, 0.1f, 0, 1);
+			facade.SendNotification(Notifications.CHANGE_MUSICVOLUME, LocalDB.musicVolume);
 			break;
 		case "volume+":
 		case "volume-":
-			facade.SendNotification(Notifications.CHANGE_SOUNDVOLUME, Step(LocalDB.soundVolume, button.name, 0.1f, 0, 1));
+			LocalDB.soundVolume = Step(LocalDB.soundVolume, button.name, 0.1f, 0, 1);
+			facade.SendNotification(Notifications.CHANGE_SOUNDVOLUME, LocalDB.soundVolume);
 			break;
 		case "steering":
 			LocalDB.isGravitySensor = !LocalDB.isGravitySensor;

@@ -18,6 +18,9 @@ public class PauseDlg : BaseUI
 		case "menuBtn":
 			facade.SendNotification(Notifications.LOAD_GAME, "Menu");
 			break;
+		case "optionBtn":
+			facade.SendNotification(Notifications.SHOW_OPTION, gameObject);
+			break;
 		}
 	}
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using IceEngine.Patterns;
 using IceEngine.Interfaces;
 
-// the one sound player of both scenes: sources kept across levels, muted and set by the options
+// the one sound player of both scenes: sources kept across levels, muted and set by the options in LocalDB
 public class SoundMediator : Mediator
 {
 	const string MUSIC = "bgmusic";
@@ -51,21 +51,11 @@ public class SoundMediator : Mediator
 		case Notifications.STOP_SOUND:
 			Source((string)notification.Body).Stop();
 			return;
-		case Notifications.SOUND_OFF:
-			LocalDB.soundOff = (bool)notification.Body;
-			break;
-		case Notifications.CHANGE_MUSICVOLUME:
-			LocalDB.musicVolume = (float)notification.Body;
-			break;
-		case Notifications.CHANGE_SOUNDVOLUME:
-			LocalDB.soundVolume = (float)notification.Body;
-			break;
 		}
 		foreach (string name in sources.Keys)
 		{
 			Source(name);
 		}
-		LocalDB.save();
 	}
 
 	AudioSource Source(string name)
