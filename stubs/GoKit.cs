@@ -8,7 +8,7 @@ using Random = UnityEngine.Random;
 
 public enum GoEaseType { Linear, BackOut, BackIn, BounceOut, CubicIn }
 
-public enum GoShakeType { Position, Scale, Eulers }
+public enum GoShakeType { Scale }
 
 public static class Go
 {
@@ -118,20 +118,18 @@ public class GoTweenConfig
             {
                 return (t, e) => { };
             }
-            Func<Vector3> get = type == GoShakeType.Scale ? () => tr.localScale : type == GoShakeType.Position ? () => tr.localPosition : () => tr.localEulerAngles;
-            Action<Vector3> set = type == GoShakeType.Scale ? v => tr.localScale = v : type == GoShakeType.Position ? v => tr.localPosition = v : v => tr.localEulerAngles = v;
-            Vector3 from = get();
+            Vector3 from = tr.localScale;
             int frame = 0;
             return (t, e) =>
             {
                 if (t >= 1f)
                 {
-                    set(from);
+                    tr.localScale = from;
                 }
                 else if (frame++ % frameMod == 0)
                 {
                     float k = 1f - t;
-                    set(from + new Vector3(Random.Range(-magnitude.x, magnitude.x) * k, Random.Range(-magnitude.y, magnitude.y) * k, Random.Range(-magnitude.z, magnitude.z) * k));
+                    tr.localScale = from + new Vector3(Random.Range(-magnitude.x, magnitude.x) * k, Random.Range(-magnitude.y, magnitude.y) * k, Random.Range(-magnitude.z, magnitude.z) * k);
                 }
             };
         });
