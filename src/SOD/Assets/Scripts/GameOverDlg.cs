@@ -1,5 +1,4 @@
 using UnityEngine;
-using IceEngine.Patterns;
 
 public class GameOverDlg : PauseDlg
 {
