@@ -34,14 +34,20 @@ namespace SOD.Tests
             Assert.Equal("2", Text(MENU + "achievement/sign/Number"));
 
             Click(MENU + "achievement");
+            Assert.Contains("rewards", Text("UI Root/HandDlg/content"));
             Click("UI Root/AchievementDlg/0");
             Assert.Equal(100, LocalDB.gold);
             Click("UI Root/AchievementDlg/0");
             Click("UI Root/AchievementDlg/1");
             Assert.Equal(100, LocalDB.gold);
             Assert.Equal(2, LocalDB.getAchievementStatus(0));
+            Assert.True(Shown("UI Root/HandDlg"));
             Click("UI Root/AchievementDlg/backBtn");
+            Assert.False(Shown("UI Root/HandDlg"));
             Assert.Equal("1", Text(MENU + "achievement/sign/Number"));
+            Click(MENU + "achievement");
+            Click("UI Root/AchievementDlg/5");
+            Assert.False(Shown("UI Root/HandDlg"));
         }
 
         [Fact]

@@ -17,19 +17,22 @@ namespace SOD.Tests
         [Fact]
         public void PlayShowsTheCurrentMotoAndBrowsingWraps()
         {
-            Open(120);
+            Open(620);
             Assert.False(Shown("UI Root/MainMenu"));
             Assert.Equal("Moto 1/4", Text(DLG + "moto"));
             Assert.Equal("Owned", Text(DLG + "price"));
-            Assert.Equal("120", Text(DLG + "Title/coinNum"));
+            Assert.Equal("620", Text(DLG + "Title/coinNum"));
             Click(DLG + "next");
             Assert.Equal("Price 3000", Text(DLG + "price"));
             Assert.StartsWith("Nitrogen 2", Text(DLG + "ranks"));
             Click(DLG + "prev");
             Click(DLG + "prev");
             Assert.Equal("Moto 4/4", Text(DLG + "moto"));
+            Click(DLG + "next");
+            Assert.True(Shown("UI Root/HandDlg"));
             Click(DLG + "back");
             Assert.True(Shown("UI Root/MainMenu"));
+            Assert.False(Shown("UI Root/HandDlg"));
         }
 
         [Fact]
@@ -37,7 +40,9 @@ namespace SOD.Tests
         {
             Open(3500);
             Click(DLG + "next");
+            Assert.Equal("Buy this better moto", Text("UI Root/HandDlg/content"));
             Click(DLG + "next");
+            Assert.False(Shown("UI Root/HandDlg"));
             Click(DLG + "buy");
             Assert.True(Shown("UI Root/NotEnoughGoldDlg"));
             Assert.Equal("4500", Text("UI Root/NotEnoughGoldDlg/shortGold"));
@@ -58,6 +63,7 @@ namespace SOD.Tests
         public void UpgradeRaisesTheRanksUpToTheTop()
         {
             Open(100000);
+            Assert.Equal("Upgrade the moto", Text("UI Root/HandDlg/content"));
             for (int i = 0; i < Global.MAX_REINFORCED_RANK; i++)
             {
                 Click(DLG + "upgrade");
@@ -65,6 +71,7 @@ namespace SOD.Tests
             }
             Assert.Equal(Global.MAX_REINFORCED_RANK, LocalDB.getReinforcedRank(0));
             Assert.Equal(100000 - 500 * (1 + 2 + 3 + 4 + 5), LocalDB.gold);
+            Assert.False(Shown("UI Root/HandDlg"));
             Click(DLG + "upgrade");
             Assert.Equal("This moto is at the top rank.", Text("UI Root/MessageDlg/content"));
             Assert.Equal(Global.MAX_REINFORCED_RANK, LocalDB.getReinforcedRank(0));
@@ -80,7 +87,7 @@ namespace SOD.Tests
         [Fact]
         public void OnlyAnOwnedMotoStartsTheRace()
         {
-            Open(0);
+            Open(500);
             Click(DLG + "next");
             Click(DLG + "start");
             Assert.Equal("Buy this moto first.", Text("UI Root/MessageDlg/content"));
@@ -89,7 +96,9 @@ namespace SOD.Tests
             Assert.Equal("Menu", Application.loadedLevelName);
 
             Click(DLG + "prev");
+            Assert.True(Shown("UI Root/HandDlg"));
             Click(DLG + "start");
+            Assert.False(Shown("UI Root/HandDlg"));
             Engine.Frames(30);
             Assert.Equal("Game", Application.loadedLevelName);
             Assert.Equal(Global.MAX_CAR_SPEED[0], Game.maxSpeed);

@@ -8,6 +8,7 @@ public class AchievementDlg : HelpDlg
 	public override void Show()
 	{
 		base.Show();
+		string hand = Notifications.HIDE_HAND;
 		for (int i = 0; i < LocalDB.ACHIEVEMENT_NUM; i++)
 		{
 			Transform item = transform.Find(i.ToString());
@@ -15,8 +16,20 @@ public class AchievementDlg : HelpDlg
 			{
 				item.GetComponent<UILabel>().text = Global.ACHIEVEMENT_NAME[i] + ": "
 					+ string.Format(STATES[LocalDB.getAchievementStatus(i)], Global.ACHIEVEMENT_REWARD[i]);
+				if (hand == Notifications.HIDE_HAND && LocalDB.getAchievementStatus(i) == 1)
+				{
+					hand = Notifications.SHOW_HAND;
+					HandDlg.Positions[HandDlg.GET_ACHIEVEMENT] = item.localPosition;
+				}
 			}
 		}
+		Facade.Instance.SendNotification(hand, HandDlg.GET_ACHIEVEMENT);
+	}
+
+	public override void Hide()
+	{
+		base.Hide();
+		Facade.Instance.SendNotification(Notifications.HIDE_HAND);
 	}
 
 	// a reached achievement pays its reward once

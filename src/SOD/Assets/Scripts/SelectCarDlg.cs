@@ -114,5 +114,16 @@ public class SelectCarDlg : BaseUI
 			+ (Global.CAR_SCORE_RANK[car] + rank) + ", coin " + (Global.CAR_COIN_RANK[car] + rank) + (rank > 0 ? " (+" + rank + ")" : "");
 		trans.Find("price").GetComponent<UILabel>().text = LocalDB.isCarPurchased(car) ? "Owned" : "Price " + Global.CAR_PRICE[car];
 		trans.Find("Title/coinNum").GetComponent<UILabel>().text = LocalDB.gold.ToString();
+		int hint = !LocalDB.isCarPurchased(car) ? (Global.CAR_PRICE[car] <= LocalDB.gold ? HandDlg.BUYING_MOTO : -1)
+			: (rank < Global.MAX_REINFORCED_RANK && (rank + 1) * Global.REINFORCE_PRICE_PER_RANK <= LocalDB.gold ? HandDlg.UPGRADE_MOTO : -1);
+		if (hint < 0 || !gameObject.activeInHierarchy)
+		{
+			Facade.Instance.SendNotification(Notifications.HIDE_HAND);
+		}
+		else
+		{
+			HandDlg.Positions[hint] = trans.Find(hint == HandDlg.BUYING_MOTO ? "buy" : "upgrade").localPosition;
+			Facade.Instance.SendNotification(Notifications.SHOW_HAND, hint);
+		}
 	}
 }
