@@ -70,29 +70,29 @@ public class SelectCarDlg : BaseUI
 		Refresh();
 	}
 
-	int price
+	int Price(bool buy)
 	{
-		get { return buying ? Global.CAR_PRICE[car] : (LocalDB.getReinforcedRank(car) + 1) * Global.REINFORCE_PRICE_PER_RANK; }
+		return buy ? Global.CAR_PRICE[car] : (LocalDB.getReinforcedRank(car) + 1) * Global.REINFORCE_PRICE_PER_RANK;
 	}
 
 	void Ask(bool buy, string question)
 	{
 		buying = buy;
-		ShortGold = price - LocalDB.gold;
+		ShortGold = Price(buying) - LocalDB.gold;
 		if (ShortGold > 0)
 		{
 			Facade.Instance.SendNotification(Notifications.SHOW_NOT_ENOUGH_GOLD);
 		}
 		else
 		{
-			Facade.Instance.SendNotification(Notifications.SHOW_REINFORCED_CONFIRMED, question + price + " gold?");
+			Facade.Instance.SendNotification(Notifications.SHOW_REINFORCED_CONFIRMED, question + Price(buying) + " gold?");
 		}
 	}
 
 	// the purchase or upgrade the player confirmed
 	public void Reinforce()
 	{
-		LocalDB.gold -= price;
+		LocalDB.gold -= Price(buying);
 		if (buying)
 		{
 			LocalDB.setCarPurchased(car);
@@ -112,17 +112,17 @@ public class SelectCarDlg : BaseUI
 		trans.Find("moto").GetComponent<UILabel>().text = "Moto " + (car + 1) + "/" + Global.MAIN_MOTO_NUM;
 		trans.Find("ranks").GetComponent<UILabel>().text = "Nitrogen " + (Global.CAR_NITROGEN_RANK[car] + rank) + ", score "
 			+ (Global.CAR_SCORE_RANK[car] + rank) + ", coin " + (Global.CAR_COIN_RANK[car] + rank) + (rank > 0 ? " (+" + rank + ")" : "");
-		trans.Find("price").GetComponent<UILabel>().text = LocalDB.isCarPurchased(car) ? "Owned" : "Price " + Global.CAR_PRICE[car];
+		bool owned = LocalDB.isCarPurchased(car);
+		trans.Find("price").GetComponent<UILabel>().text = owned ? "Owned" : "Price " + Global.CAR_PRICE[car];
 		trans.Find("Title/coinNum").GetComponent<UILabel>().text = LocalDB.gold.ToString();
-		int hint = !LocalDB.isCarPurchased(car) ? (Global.CAR_PRICE[car] <= LocalDB.gold ? HandDlg.BUYING_MOTO : -1)
-			: (rank < Global.MAX_REINFORCED_RANK && (rank + 1) * Global.REINFORCE_PRICE_PER_RANK <= LocalDB.gold ? HandDlg.UPGRADE_MOTO : -1);
-		if (hint < 0 || !gameObject.activeInHierarchy)
+		int hint = owned ? HandDlg.UPGRADE_MOTO : HandDlg.BUYING_MOTO;
+		if (Price(!owned) > LocalDB.gold || owned && rank >= Global.MAX_REINFORCED_RANK || !gameObject.activeInHierarchy)
 		{
 			Facade.Instance.SendNotification(Notifications.HIDE_HAND);
 		}
 		else
 		{
-			HandDlg.Positions[hint] = trans.Find(hint == HandDlg.BUYING_MOTO ? "buy" : "upgrade").localPosition;
+			HandDlg.Positions[hint] = trans.Find(owned ? "upgrade" : "buy").localPosition;
 			Facade.Instance.SendNotification(Notifications.SHOW_HAND, hint);
 		}
 	}
