@@ -4,6 +4,7 @@ using UnityEngine;
 public class UILabel : MonoBehaviour
 {
     public string text = "";
+    public float alpha = 1f;
 }
 
 public class UISprite : MonoBehaviour

@@ -59,6 +59,9 @@ public class RaceTests
         Assert.NotEqual("0", Text(HUD + "ScoreTxt"));
         Assert.Equal("120", Text(HUD + "CoinNumTxt"));
         Assert.Equal("060", Text(HUD + "SpeedTxtHundred") + Text(HUD + "SpeedTxtTens") + Text(HUD + "SpeedTxtUnits"));
+        game.PlayAddCoinAnimation();
+        Engine.Frames(100);
+        Assert.True(Engine.Find("Score/Number").GetComponent<UILabel>().alpha < 1 && Shown("Score"));
         Input.Touch(true);
         Ride(150);
         Assert.Equal((int)((Game.moveSpeed.z - 60) / 15), Global.m_scoreMultiFactor);
@@ -113,7 +116,7 @@ public class RaceTests
     [Fact]
     public void ItemsLaidAheadRemovedBehindPicked()
     {
-        Run();
+        Run(() => LocalDB.selectCar = 3);
         Ride(30);
         Item item = GameScene.Instance.list_items[0];
         Assert.InRange(item.transform.position.z - moto.position.z, 170, 200);
@@ -124,6 +127,7 @@ public class RaceTests
         for (int i = 0; i < 9 && (game.goldThisTime == 0 || Global.propsType < 0); i++)
         {
             Ride(0);
+            Game.moveSpeed = new Vector3(0, 0, 200);
             Lay(4);
             Engine.Frames(4);
         }
@@ -206,6 +210,10 @@ public class RaceTests
         Assert.Equal(combos + 1, game.CombosTimes);
         Ride(250);
         Assert.Equal(0, game.CombosTimes);
+        game.CombosTimes = 12;
+        game.CombosTimes = 0;
+        game.CombosTimes = 10;
+        Assert.True(Shown(HUD + "CombosTimesTens"));
     }
 
     [Fact]
@@ -230,6 +238,8 @@ public class RaceTests
         Assert.True(Shown(HUD + "AchievementCue"));
         Engine.Frames(40);
         Assert.Equal(0, Engine.Find(HUD + "AchievementCue").transform.localPosition.y, 1);
+        Engine.Frames(30);
+        Assert.True(Engine.Find(HUD + "AchievementCue/meter").GetComponent<UILabel>().alpha < 1 && Shown(HUD + "AchievementCue"));
         Engine.Boot(Engine.dataDir);
         Assert.Equal(1, LocalDB.getAchievementStatus(2));
     }

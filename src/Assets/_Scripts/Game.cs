@@ -830,6 +830,7 @@ public class Game : MonoBehaviour
                                     case 3:
                                         {
                                             item.Type = itemType;
+                                            DetectCollisionWithItems();
                                             break;
                                         }
                                     default:

@@ -144,11 +144,12 @@ public class GameUI : MonoBehaviour
 	public void ShowAchievementCue()
 	{
 		_achievementSign.gameObject.SetActiveRecursively(true);
+		_achievementSignLabel.alpha = 1;
 		_achievementSign.localPosition = new Vector3(0, 1000, 0);
 		Go.to(_achievementSign, 0.6f, new GoTweenConfig().localPosition(new Vector3(0, 0, 0)).setEaseType(GoEaseType.BounceOut)
 			.onComplete(c => 
 			{
-				Go.to(_achievementSign, 1f, new GoTweenConfig().floatProp("alpha", 0).onComplete(cc =>
+				Go.to(_achievementSignLabel, 1f, new GoTweenConfig().floatProp("alpha", 0).onComplete(cc =>
 				{
 					_achievementSign.gameObject.SetActiveRecursively(false);
 					_achievementSign.localPosition = new Vector3(0, 1000, 0);
@@ -163,6 +164,8 @@ public class GameUI : MonoBehaviour
 
 	public void PlayAddCoinAnimation(Transform scoreAniTrans, Vector3 screenPosition)
 	{
+		UILabel number = scoreAniTrans.Find("Number").GetComponent<UILabel>();
+		number.alpha = 1;
 		Vector3 pos = uiCamera.ScreenToWorldPoint(new Vector3(screenPosition.x, screenPosition.y, 0));
 		scoreAniTrans.position = pos;
 		GoTweenConfig config = new GoTweenConfig();
@@ -170,7 +173,7 @@ public class GameUI : MonoBehaviour
 		config.setEaseType(GoEaseType.BackIn);
 		config.onComplete(c=>
 		{
-			Go.to(scoreAniTrans, 0.1f, new GoTweenConfig().floatProp("alpha", 0).onComplete(cc =>
+			Go.to(number, 0.1f, new GoTweenConfig().floatProp("alpha", 0).onComplete(cc =>
 			{
 				scoreAniTrans.gameObject.SetActiveRecursively(false);
 				
@@ -299,6 +302,7 @@ public class GameUI : MonoBehaviour
 			else if(_combosTimesTens.gameObject.active)
 			{
 				_combosTimesTens.gameObject.SetActiveRecursively(false);
+				_combosTimesTens.text = "0";
 			}
 
 			_combosTimesUnits.text = (value%10).ToString();
