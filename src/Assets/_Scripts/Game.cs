@@ -343,7 +343,7 @@ public class Game : MonoBehaviour
                 {
                     last_sense_time = Time.time;
                     pre0SenseX = realCarAcc;
-                    Facade.Instance.SendNotification("playSound", "car_turn");
+                    Facade.Instance.SendNotification(Notifications.PLAY_SOUND, "car_turn");
                 }
             }
         }
@@ -478,7 +478,7 @@ public class Game : MonoBehaviour
     {
         if (!Global.m_gamePause && Input.GetKeyDown(KeyCode.Escape))
         {
-            Facade.Instance.SendNotification("pauseGame");
+            Facade.Instance.SendNotification(Notifications.PAUSE_GAME);
         }
         if (scene == null || Global.m_gamePause)
         {
@@ -538,7 +538,7 @@ public class Game : MonoBehaviour
                                     if (!LocalDB.hasAttackingMoto)
                                     {
                                         LocalDB.hasAttackingMoto = true;
-                                        Facade.Instance.SendNotification("hideHand");
+                                        Facade.Instance.SendNotification(Notifications.HIDE_HAND);
                                     }
                                     ShowAttackingAnimation();
                                     PlayAddCoinAnimation();
@@ -551,14 +551,14 @@ public class Game : MonoBehaviour
                                     sight.Reset();
                                     if (!LocalDB.hasAttackingMoto)
                                     {
-                                        Facade.Instance.SendNotification("hideHand");
+                                        Facade.Instance.SendNotification(Notifications.HIDE_HAND);
                                     }
                                 }
                                 else if (!LocalDB.hasAttackingMoto)
                                 {
                                     Vector3 uicampos = ui.ScreenPointToUICamera(mainCamera.WorldToScreenPoint(sight.MoveTarget.position));
                                     HandDlg.Positions[HandDlg.ATTACKING_MOTO] = uicampos + new Vector3(-160, 140, 0);
-                                    Facade.Instance.SendNotification("showHand", HandDlg.ATTACKING_MOTO);
+                                    Facade.Instance.SendNotification(Notifications.SHOW_HAND, HandDlg.ATTACKING_MOTO);
                                 }
                                 break;
                             }
@@ -699,7 +699,7 @@ public class Game : MonoBehaviour
                     {
                         ShowRideOnAnimation();
                         _curState = ST_RIDEON_ANIMATION;
-                        Facade.Instance.SendNotification("hideTouchToGo");
+                        Facade.Instance.SendNotification(Notifications.HIDE_TOUCHTOGO);
                     }
                     break;
                 }
@@ -933,7 +933,7 @@ public class Game : MonoBehaviour
                             break;
                         }
                 }
-                Facade.Instance.SendNotification("playSound", "eat_coins");
+                Facade.Instance.SendNotification(Notifications.PLAY_SOUND, "eat_coins");
                 break;
             }
             if (item.transform.position.z <= camera_transform.position.z + Mathf.Abs(camera_initialPos.z) / 2)
@@ -1236,11 +1236,11 @@ public class Game : MonoBehaviour
             _curSpeedState = value;
             if (value == SPEED_STATE.SPEED_UP)
             {
-                Facade.Instance.SendNotification("playSoundLoop", "run");
+                Facade.Instance.SendNotification(Notifications.PLAY_SOUND_LOOP, "run");
             }
             else
             {
-                Facade.Instance.SendNotification("stopSound", "run");
+                Facade.Instance.SendNotification(Notifications.STOP_SOUND, "run");
             }
         }
     }
@@ -1562,13 +1562,13 @@ public class Game : MonoBehaviour
     {
         state = ST_COUNTDOWN;
         SetCarUnHiding();
-        Facade.Instance.SendNotification("countdown");
+        Facade.Instance.SendNotification(Notifications.SHOW_COUNTDOWN);
     }
 
     public void WaitTouchToGo()
     {
         state = ST_READYTORIDE;
-        Facade.Instance.SendNotification("touchToGo");
+        Facade.Instance.SendNotification(Notifications.SHOW_TOUCHTOGO);
     }
 
     public void RotateCamera()
@@ -1598,7 +1598,7 @@ public class Game : MonoBehaviour
         game_start_time = Time.time;
         game_pause_time_sum = 0;
         ui.StartGame();
-        Facade.Instance.SendNotification("playBgMusic");
+        Facade.Instance.SendNotification(Notifications.PLAY_BGMUSIC);
     }
 
     public void Resume()
@@ -1657,10 +1657,10 @@ public class Game : MonoBehaviour
                     curSpeedState = SPEED_STATE.NORMAL;
                     _curState = -1;
                     ui.gameObject.SetActiveRecursively(false);
-                    Facade.Instance.SendNotification("gameOver");
+                    Facade.Instance.SendNotification(Notifications.GAME_OVER);
                     break;
                 case ST_AFTER_COLLIDE:
-                    Facade.Instance.SendNotification("playSound", "car-collision");
+                    Facade.Instance.SendNotification(Notifications.PLAY_SOUND, "car-collision");
                     speed_after_collide = 0.5f;
                     _moveSpeed = Global.START_CAR_SPEED * 0.5f;
                     break;
