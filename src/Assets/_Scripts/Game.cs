@@ -283,7 +283,7 @@ public class Game : MonoBehaviour
             // 获取当前重力感应值
             realCarAcc = Input.acceleration.x * LocalDB.gravitySensor;
             // 调整重力感应值范围
-            realCarAcc = AdujustGravitySensor(realCarAcc);
+            realCarAcc = AdjustGravitySensor(realCarAcc);
             if (Input.GetKey(KeyCode.A))
             {
                 realCarAcc = -0.2f;
@@ -349,10 +349,9 @@ public class Game : MonoBehaviour
         }
 
 
-        float realSenseX = realCarAcc;
-        float z0 = realSenseX * Mathf.Abs(realSenseX) * 250;
+        float z0 = realCarAcc * Mathf.Abs(realCarAcc) * 250;
         z0 = z0 >= 60f ? 60f : z0 <= -60f ? -60f : z0;
-        float z1 = realSenseX * Mathf.Abs(realSenseX) * 20;
+        float z1 = realCarAcc * Mathf.Abs(realCarAcc) * 20;
         z1 = z1 >= 60f ? 60f : z1 <= -60f ? -60f : z1;
 
         Vector3 shadowEulerAngles = motoShadow.eulerAngles;
@@ -365,15 +364,15 @@ public class Game : MonoBehaviour
         pre0SenseX = realCarAcc;
 
         //x限制距离
-        Vector3 wChairPos = mycar_transform.position;
+        Vector3 mycarPos = mycar_transform.position;
 
-        float remain_x = 8f - (wChairPos.x > 0 ? wChairPos.x : -wChairPos.x);
+        float remain_x = 8f - (mycarPos.x > 0 ? mycarPos.x : -mycarPos.x);
         if (remain_x <= 2f)
         {
             ui.ShowBlood(1.2f - remain_x / 2f);
             if (remain_x <= 0)
             {
-                state = Game.ST_AFTER_COLLIDE;
+                state = ST_AFTER_COLLIDE;
                 speed_after_collide = 0.5f;
                 if (!mycar_animation.IsPlaying(Global.MOTO_ANIMATIONS_DEATH))
                 {
@@ -437,7 +436,7 @@ public class Game : MonoBehaviour
         }
     }
 
-    private float AdujustGravitySensor(float src)
+    private float AdjustGravitySensor(float src)
     {
         int curScreenHeight = Screen.height;
         int curScreenWidth = Screen.width;
@@ -859,10 +858,10 @@ public class Game : MonoBehaviour
                             else
                             {
                                 Rigidbody rig = item.transform.gameObject.GetComponent<Rigidbody>();
-                                Rigidbody mycar_rig = Game.mycar.GetComponent<Rigidbody>();
+                                Rigidbody mycar_rig = mycar.GetComponent<Rigidbody>();
                                 if (mycar_rig == null)
                                 {
-                                    mycar_rig = Game.mycar.AddComponent<Rigidbody>();
+                                    mycar_rig = mycar.AddComponent<Rigidbody>();
                                 }
                                 if (rig == null)
                                 {
@@ -921,9 +920,9 @@ public class Game : MonoBehaviour
                                     props.SetActiveRecursively(false);
                                 }
                                 Global.propsType = item.Type;
-                                GameObject serachProps = null;
-                                propsMap.TryGetValue(Global.propsType, out serachProps);
-                                serachProps.SetActiveRecursively(true);
+                                GameObject pickedProps = null;
+                                propsMap.TryGetValue(Global.propsType, out pickedProps);
+                                pickedProps.SetActiveRecursively(true);
                                 racerStateInRun = RACER_STATE.PICKINGPROPS;
                                 sight.Reset();
                                 ShowPickingUpPropsAnimation(true);
@@ -1157,8 +1156,7 @@ public class Game : MonoBehaviour
     //得到点object屏幕坐标
     private Vector3 GetScreenPoint(Vector3 worldPoint)
     {
-        Vector3 screenPoint = Camera.main.WorldToScreenPoint(worldPoint);
-        return screenPoint;
+        return Camera.main.WorldToScreenPoint(worldPoint);
     }
 
     public float nitrogenTime
@@ -1181,20 +1179,19 @@ public class Game : MonoBehaviour
             {
                 return;
             }
-            float max = maxSpeed;
-            value.z = value.z > max ? max : value.z < 0 ? 0 : value.z;
+            value.z = value.z > maxSpeed ? maxSpeed : value.z < 0 ? 0 : value.z;
             _moveSpeed = value;
             float speed = _moveSpeed.z;
             ui.speed = speed;
             float start_speed = Global.START_CAR_SPEED.z;
             if (speed > start_speed)
             {
-                int fator = (int)((speed - start_speed) / Global.SCORE_MULTI_STEP[selectCar]);
-                fator = fator < 1 ? 1 : fator;
-                if (fator != Global.m_scoreMultiFactor)
+                int factor = (int)((speed - start_speed) / Global.SCORE_MULTI_STEP[selectCar]);
+                factor = factor < 1 ? 1 : factor;
+                if (factor != Global.m_scoreMultiFactor)
                 {
-                    ui.scoreTimes = fator;
-                    Global.m_scoreMultiFactor = fator;
+                    ui.scoreTimes = factor;
+                    Global.m_scoreMultiFactor = factor;
                 }
             }
         }
@@ -1335,7 +1332,7 @@ public class Game : MonoBehaviour
             }
             Vector3 al = new Vector3(0, 90, -60) + sight.MoveTarget.eulerAngles;
             GoTweenConfig otherConfig = new GoTweenConfig();
-            otherConfig.position(sight.MoveTarget.position + new Vector3(0, 0, 0), false);
+            otherConfig.position(sight.MoveTarget.position, false);
             otherConfig.localEulerAngles(al, false);
             otherConfig.onComplete(delegate(AbstractGoTween go)
                                    {
