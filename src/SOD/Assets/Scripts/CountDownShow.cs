@@ -25,7 +25,7 @@ public class CountDownShow : BasePopupUI
             .onComplete(c => 
             {
                 enabled = true;
-                Vector3 vec = hint.transform.position;vec.z--;hint.transform.position=vec;
+                Vector3 vec = hint.position;vec.z--;hint.position=vec;
             }));
         foreach (var item in nums)
         {

@@ -8,7 +8,7 @@ public class GameUI : MonoBehaviour
 	//blood
 	bool isPressLeft = false;
 	bool isPressRight = false;
-	GameObject BLOOD_EFFECT;
+	GameObject bloodEffect;
 
 	int selectCar;
 
@@ -41,7 +41,7 @@ public class GameUI : MonoBehaviour
 	{
 		instance = this;
 		Transform trans = this.transform;
-		BLOOD_EFFECT = trans.Find("BloodEffect").gameObject;
+		bloodEffect = trans.Find("BloodEffect").gameObject;
 
 		if(_score==null)
 		{
@@ -219,18 +219,18 @@ public class GameUI : MonoBehaviour
 
 	public void ShowBlood(float alpha = 1)
 	{
-		if(BLOOD_EFFECT == null)
+		if(bloodEffect == null)
 		{
 			return;
 		}
 
 		if(alpha > 0)
 		{
-			if(!BLOOD_EFFECT.active)
+			if(!bloodEffect.active)
 			{
-				BLOOD_EFFECT.SetActiveRecursively(true);
+				bloodEffect.SetActiveRecursively(true);
 			}
-			UISprite[] sps = BLOOD_EFFECT.GetComponentsInChildren<UISprite>();
+			UISprite[] sps = bloodEffect.GetComponentsInChildren<UISprite>();
 			foreach(var sp in sps)
 			{
 				sp.alpha = alpha;
@@ -238,9 +238,9 @@ public class GameUI : MonoBehaviour
 		}
 		else
 		{
-			if(BLOOD_EFFECT.active)
+			if(bloodEffect.active)
 			{
-				BLOOD_EFFECT.SetActiveRecursively(false);
+				bloodEffect.SetActiveRecursively(false);
 			}
 		}
 	}
@@ -466,7 +466,7 @@ public class GameUI : MonoBehaviour
 		UpdateNitrogen(nitrogenPercent + percent);
 	}
 
-	UnityEngine.Transform leftButton;
-	UnityEngine.Transform rightButton;
-	UnityEngine.GameObject pause;
+	Transform leftButton;
+	Transform rightButton;
+	GameObject pause;
 }

@@ -93,8 +93,8 @@ public class MainMenu : BaseUI
             }
         }
 
-		++frameConter;
-		if (frameConter % 25 == 0)
+		++frameCounter;
+		if (frameCounter % 25 == 0)
 		{
 			if(hasReachEnd)
 			{
@@ -126,7 +126,7 @@ public class MainMenu : BaseUI
         shouldExited = true;
     }
 	
-	int frameConter = 0;
+	int frameCounter = 0;
 	bool hasReachEnd = false;
 	Transform playBtn;
 
@@ -198,12 +198,11 @@ public class MainMenu : BaseUI
         }
     }
 
-    private void showBtns(TWEEN_DIRECTION model, Transform trans)
+    private void showBtns(TWEEN_DIRECTION direction, Transform trans)
     {
-		Vector3 nuttonHidedPos = new Vector3();
-		nuttonHidedPos = trans.localPosition;
-        Vector3 pos = nuttonHidedPos;
-        if (model == TWEEN_DIRECTION.HORIZONTAL)
+		Vector3 buttonShownPos = trans.localPosition;
+        Vector3 pos = buttonShownPos;
+        if (direction == TWEEN_DIRECTION.HORIZONTAL)
         {
             pos.x = 1500;
 		    trans.localPosition = pos;
@@ -213,7 +212,7 @@ public class MainMenu : BaseUI
 			trans.localPosition = pos;
         }
 
-		Go.to(trans, 0.5f, new GoTweenConfig().localPosition(nuttonHidedPos).setEaseType(GoEaseType.CubicIn));
+		Go.to(trans, 0.5f, new GoTweenConfig().localPosition(buttonShownPos).setEaseType(GoEaseType.CubicIn));
     }
 
     private void showBtns()
